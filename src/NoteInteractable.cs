@@ -8,7 +8,7 @@ public class NoteInteractable : Interactable
     [SerializeField] bool destroyAfterRead = true;
 
     /// <summary>
-    /// The note is added to the journal before saving so the save includes it. Destroy runs last.
+    /// The note is added to the journal and removed before saving, so the save includes both.
     /// </summary>
     public override void Interact()
     {
@@ -17,14 +17,14 @@ public class NoteInteractable : Interactable
         {
             Journal.Instance.Add(noteText);
         }
-        if (GameSaver.Instance != null)
-        {
-            GameSaver.Instance.SaveGame();
-        }
-
         if (destroyAfterRead)
         {
             Destroy(gameObject);
+        }
+
+        if (GameSaver.Instance != null)
+        {
+            GameSaver.Instance.SaveGame();
         }
     }
 }
