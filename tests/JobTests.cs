@@ -183,6 +183,9 @@ public class JobTests : Play
         Assert.Contains("PuzzleChest (-6.00, 3.00) chest_open", open);
         Assert.Contains("artifactPickup (-6.00, 3.90) artifact_icon", open);
         Assert.Contains("ChestFX (-6.00, 3.00) flash", open);
+        Press("e");
+        Assert.Contains("Message: Сундук пуст.", Screen);
+        Assert.Equal(1, Count(Screen, "artifactPickup"));
     }
 
     [Fact]
@@ -192,6 +195,8 @@ public class JobTests : Play
         WalkTo(5f, 0f);
         Press("e");
         Assert.Contains("Message: Заперто. Нужен ключ.", Screen);
+        Wait(175);
+        Assert.DoesNotContain("Message:", Screen);
 
         WalkTo(2.5f, 0f);
         Press("e");
@@ -226,6 +231,8 @@ public class JobTests : Play
         Assert.Equal(1, Count(level2, "EnergyFill "));
         Press("f5");
         Assert.Contains("Message: Игра сохранена.", Screen);
+        WalkTo(4f, -4f);
+        Assert.Equal(Vector2.zero, (Vector2)GameObject.Find("Main Camera").transform.position);
     }
 
     [Fact]
@@ -294,7 +301,10 @@ public class JobTests : Play
         for (int i = 0; i < 10 && Get<SpriteRenderer>("Shadow").enabled; i++) Walk(() => At("Shadow"), 30);
         Assert.DoesNotContain("Shadow", Screen);
         Press("f");
-        Wait(500);
+        float energy = Lantern.Energy;
+        Wait(100);
+        Assert.Equal(energy + 12f, Lantern.Energy, 1);
+        Wait(400);
         Assert.Contains("Shadow", Screen);
     }
 
