@@ -3,6 +3,7 @@
 // and finds overlapping boxes, with no collision response.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace UnityEngine
@@ -59,6 +60,9 @@ namespace UnityEngine
         public float GetFloat(string name) => parameters.TryGetValue(name, out object v) ? (float)v : 0f;
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && (bool)v;
         public void Rebind() => parameters.Clear();
+
+        internal string Parameters => parameters.Count == 0 ? "" : " {" + string.Join(", ", parameters.Select(p =>
+            p.Key + " " + (p.Value is float f ? f.ToString("F2", CultureInfo.InvariantCulture) : p.Value))) + "}";
         public void Update(float deltaTime) { }
     }
 

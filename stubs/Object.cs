@@ -48,7 +48,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         public static void Destroy(Object obj)
         {
@@ -84,8 +83,6 @@ namespace UnityEngine
             PlayMode.Register(this);
             foreach (Type type in components) AddComponent(type);
         }
-
-        public GameObject() : this("New Game Object") { }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 

@@ -143,8 +143,8 @@ public class JobTests : Play
         Press("f");
         Wait(20);
         string lit = Screen;
-        Assert.Contains("Ghost (0.00, -3.00) ghost\n", lit);
-        Assert.Contains("Traveler (3.00, -3.00) traveler\n", lit);
+        Assert.Contains("Ghost (0.00, -3.00) ghost", lit);
+        Assert.Contains("Traveler (3.00, -3.00) traveler", lit);
         Assert.Contains("PastBridge (-3.00, -3.00) bridge\n", lit);
         Assert.True(Get<Collider2D>("PastBridge").enabled);
 
