@@ -157,11 +157,9 @@ namespace UnityEngine
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             Vector3 world = position;
-            GameObject oldRoot = root.gameObject;
             parent?.children.Remove(this);
             parent = newParent;
             parent?.children.Add(this);
-            if (parent == null) gameObject.sceneRecord = oldRoot.sceneRecord;
             if (worldPositionStays) position = world;
         }
     }
