@@ -274,7 +274,7 @@ public class GameSaver : MonoBehaviour
         if (leverObj != null)
         {
             var l = leverObj.GetComponent<LeverController>();
-            if (data.leverOn) l.SetOn(false);
+            if (data.leverOn) l.SetOn(silent: true);
         }
         GameObject plateObj = GameObject.Find("PuzzlePlate");
         if (plateObj != null && data.platePressed)

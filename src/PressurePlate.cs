@@ -43,7 +43,7 @@ public class PressurePlate : MonoBehaviour
         }
         if (leverToFlip != null)
         {
-            // Forces the lever off whatever its current state.
+            // Switches the lever on, with its message to the player.
             leverToFlip.SetOn(false);
         }
         if (vanishFX != null)

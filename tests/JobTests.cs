@@ -277,6 +277,7 @@ public class JobTests : Play
         foreach (string gone in new[] { "Note ", "KeyItem", "CandleItem", "artifactPickup" }) Assert.DoesNotContain(gone, loaded);
         Assert.Contains("PuzzlePlate (-6.00, -3.00) plate_pressed", loaded);
         Assert.Contains("PuzzleLever (-8.00, 3.00) lever_on", loaded);
+        Assert.Single(Log.Split('\n'), line => line.StartsWith("Щёлк!"));
         Assert.Contains("PuzzleChest (-6.00, 3.00) chest_open", loaded);
         Assert.Contains("Door (6.00, 0.00) door alpha 0.00", loaded);
     }
