@@ -137,7 +137,7 @@ public class EnemyController : MonoBehaviour
 
     private void UpdateState()
     {
-        float distance = Vector2.Distance(rb.position, (Vector2)player.position);
+        float distance = Vector2.Distance(rb.position, player.position);
         bool lanternOn = lantern != null && lantern.IsOn;
 
         // Вблизи включённого фонаря сгорают все одинаково

@@ -151,7 +151,7 @@ public class GameSaver : MonoBehaviour
                 GameObject spawn = GameObject.Find("SpawnPoint");
                 if (rb != null && spawn != null)
                 {
-                    rb.position = (Vector2)spawn.transform.position;
+                    rb.position = spawn.transform.position;
                     Debug.Log("[TR] Спавн на объекте SpawnPoint: " + spawn.transform.position);
                 }
             }

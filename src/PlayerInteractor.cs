@@ -58,7 +58,7 @@ public class PlayerInteractor : MonoBehaviour
     void FindTarget()
     {
         // The circle is centred on the body's position, not the transform.
-        Collider2D[] hits = Physics2D.OverlapCircleAll(rb.position, radius, (int)interactableMask);
+        Collider2D[] hits = Physics2D.OverlapCircleAll(rb.position, radius, interactableMask);
         currentTarget = null;
         float best = float.MaxValue;
         foreach (var hit in hits)
