@@ -157,16 +157,16 @@ public class GameSaver : MonoBehaviour
             }
 
             // Фонарь: энергию из предыдущей сцены переносим.
-            LanternController lanternL = playerObj != null ? playerObj.GetComponent<LanternController>() : null;
-            if (lanternL != null && GameSaver.CarriedEnergy >= 0f)
+            LanternController lantern = playerObj != null ? playerObj.GetComponent<LanternController>() : null;
+            if (lantern != null && CarriedEnergy >= 0f)
             {
-                lanternL.SetEnergy(GameSaver.CarriedEnergy);
+                lantern.SetEnergy(CarriedEnergy);
                 // Toggle refuses to light at zero energy, so a carried "on" with 0 energy arrives
                 // unlit.
-                if (GameSaver.CarriedLanternOn && !lanternL.IsOn)
-                    lanternL.Toggle();
-                GameSaver.CarriedEnergy = -1f;
-                Debug.Log("[TR] Энергия перенесена: " + lanternL.Energy.ToString("F0"));
+                if (CarriedLanternOn && !lantern.IsOn)
+                    lantern.Toggle();
+                CarriedEnergy = -1f;
+                Debug.Log("[TR] Энергия перенесена: " + lantern.Energy.ToString("F0"));
             }
         }
     }
