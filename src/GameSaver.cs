@@ -271,11 +271,8 @@ public class GameSaver : MonoBehaviour
 
         // Головоломка 1: рычаг и кнопка
         GameObject leverObj = GameObject.Find("PuzzleLever");
-        if (leverObj != null)
-        {
-            var l = leverObj.GetComponent<LeverController>();
-            if (data.leverOn) l.SetOn(silent: true);
-        }
+        if (leverObj != null && data.leverOn)
+            leverObj.GetComponent<LeverController>().SetOn(silent: true);
         GameObject plateObj = GameObject.Find("PuzzlePlate");
         if (plateObj != null && data.platePressed)
             plateObj.GetComponent<PressurePlate>().RestorePressed();
