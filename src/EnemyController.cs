@@ -3,13 +3,13 @@ using UnityEngine;
 // Тень и зверь. Оба ходят патрулём, видят игрока, забирают энергию касанием.
 // Отличие — в свете: зверь охотится и на свету, а тень — только в темноте.
 // Вблизи включённого фонаря сгорают оба.
+/// <summary>
+/// Rigidbody2D is guaranteed by RequireComponent. A SpriteRenderer on the same object is also
+/// required.
+/// </summary>
 [RequireComponent(typeof(Rigidbody2D))]
 public class EnemyController : MonoBehaviour
 {
-    /// <summary>
-    /// Rigidbody2D is guaranteed by RequireComponent. A SpriteRenderer on the same object is also
-    /// required.
-    /// </summary>
     public enum State { Wander, Chase, Flee }
 
     [Header("Характер")]
